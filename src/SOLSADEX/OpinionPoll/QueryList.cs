@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using Microsoft.SharePoint;
 using System.Web.Configuration;
-using Microsoft.SharePoint.WebPartPages;
 
 using System.Collections;
 

@@ -10,10 +10,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using Microsoft.SharePoint.Client;
-using Microsoft.SharePoint.Utilities;
 using Microsoft.SharePoint.WebControls;
-using Microsoft.SharePoint.WebPartPages;
 
 namespace SOLSADEX.OpinionPoll.PollAdmin
 {
