@@ -187,13 +187,13 @@ namespace Microsoft.SharePoint
     public class SPListItem
     {
         private readonly SPList list;
-        private readonly XElement fields;
+        private readonly XElement listAsRead;
         private readonly XElement item;
 
         internal SPListItem(SPList list, XElement listAsRead, XElement item)
         {
             this.list = list;
-            fields = new XElement("Fields", listAsRead.Elements("Field"));
+            this.listAsRead = listAsRead;
             this.item = item;
         }
 
@@ -202,7 +202,7 @@ namespace Microsoft.SharePoint
         {
             get
             {
-                XAttribute value = item.Attribute(name) ?? fields.Elements("Field")
+                XAttribute value = item.Attribute(name) ?? listAsRead.Elements("Field")
                     .Where(f => (string)f.Attribute("Name") == name).Select(f => f.Attribute("Default")).FirstOrDefault();
                 return value == null ? null : value.Value;
             }
