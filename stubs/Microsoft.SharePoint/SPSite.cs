@@ -135,8 +135,7 @@ namespace Microsoft.SharePoint
         /// <summary>Every item of the list with all its fields, in ID order; the query is not evaluated.</summary>
         public SPListItemCollection GetItems(SPQuery query)
         {
-            XElement list = Find(Site.Load(), ID);
-            return new SPListItemCollection(this, list.Elements("Item").Select(i => new SPListItem(this, list, i)));
+            return new SPListItemCollection(this, Find(Site.Load(), ID));
         }
 
         public SPListItem GetItemById(int id)
@@ -159,18 +158,20 @@ namespace Microsoft.SharePoint
     public class SPListItemCollection : IEnumerable<SPListItem>
     {
         private readonly SPList list;
+        private readonly XElement listAsRead;
         private readonly List<SPListItem> items;
 
-        internal SPListItemCollection(SPList list, IEnumerable<SPListItem> items)
+        internal SPListItemCollection(SPList list, XElement listAsRead)
         {
             this.list = list;
-            this.items = items.ToList();
+            this.listAsRead = listAsRead;
+            items = listAsRead.Elements("Item").Select(i => new SPListItem(list, listAsRead, i)).ToList();
         }
 
         /// <summary>A new item, saved to the list by its first Update.</summary>
         public SPListItem Add()
         {
-            return new SPListItem(list, SPList.Find(list.Site.Load(), list.ID), new XElement("Item"));
+            return new SPListItem(list, listAsRead, new XElement("Item"));
         }
 
         public IEnumerator<SPListItem> GetEnumerator()
