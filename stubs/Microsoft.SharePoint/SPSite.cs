@@ -198,7 +198,7 @@ namespace Microsoft.SharePoint
             this.item = item;
         }
 
-        /// <summary>A field's value as text; a field never set reads as the list's default for it, else null.</summary>
+        /// <summary>A field's value as text; a field never set or set empty reads as the list's default for it, else null.</summary>
         public object this[string name]
         {
             get
@@ -209,8 +209,8 @@ namespace Microsoft.SharePoint
             }
             set
             {
-                item.SetAttributeValue(name, value is DateTime ? ((DateTime)value).ToString("s")
-                    : Convert.ToString(value, CultureInfo.InvariantCulture));
+                string text = value is DateTime ? ((DateTime)value).ToString("s") : Convert.ToString(value, CultureInfo.InvariantCulture);
+                item.SetAttributeValue(name, text.Length == 0 ? null : text);
             }
         }
 
