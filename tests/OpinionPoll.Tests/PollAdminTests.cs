@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Xunit;
 
 namespace SOLSADEX.OpinionPoll.Tests
@@ -102,6 +105,19 @@ namespace SOLSADEX.OpinionPoll.Tests
         }
 
         [Fact]
+        public void FirstOptionWithoutTheVoteListTemplateReportsAnError()
+        {
+            string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestSite.xml");
+            XDocument withoutTemplate = XDocument.Load(site);
+            withoutTemplate.Root.Element("ListTemplate").Remove();
+            withoutTemplate.Save(site);
+            int id = AddPoll("Best fruit?");
+
+            Assert.StartsWith("Error: ", AddOption(id, "Apple", 1));
+            Assert.False(Vote(id, "Apple"));
+        }
+
+        [Fact]
         public void VoteListIsMadeOncePerPoll()
         {
             int id = AddPoll("Best fruit?");
@@ -119,15 +135,16 @@ namespace SOLSADEX.OpinionPoll.Tests
             int id = AddPoll("Best fruit?");
             AddOption(id, "Apple", 1);
             Vote(id, "Apple", "Banana");
+            new PollVoteListAnswer("Poll Votes-" + id).AddPollAnswer(new List<PollVote> { new PollVote { AnswerPicked = "Apple", IPAddress = "" } });
             PollVoteList votes = new PollVoteList();
 
             List<PollVote> listed = votes.GetResult(id);
-            Assert.Equal(new[] { "Apple", "Banana" }, listed.Select(v => v.AnswerPicked));
+            Assert.Equal(new[] { "Apple", "Banana", "Apple" }, listed.Select(v => v.AnswerPicked));
             Assert.Equal("127.0.0.1", listed[0].IPAddress);
             Assert.Equal(id, listed[0].PollID);
 
             Assert.Equal("Vote successfully deleted", votes.DeleteVote(listed[0].ID, id));
-            Assert.Equal(new[] { "Banana" }, votes.GetResult(id).Select(v => v.AnswerPicked));
+            Assert.Equal(new[] { "Banana", "Apple" }, votes.GetResult(id).Select(v => v.AnswerPicked));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -43,8 +44,10 @@ namespace SOLSADEX.OpinionPoll.Tests
             AddOption(id, "Banana", 2);
 
             Assert.True(Vote(id, "Banana", "Banana", "Apple"));
+            // A voter whose address can't be read is counted too.
+            Assert.True(new PollVoteListAnswer("Poll Votes-" + id).AddPollAnswer(new List<PollVote> { new PollVote { AnswerPicked = "Apple", IPAddress = "" } }));
 
-            Assert.Equal(new[] { "Apple 1", "Banana 2" }, voting.CalcResult(id).Select(r => r.Item + " " + r.TotalCount));
+            Assert.Equal(new[] { "Apple 2", "Banana 2" }, voting.CalcResult(id).Select(r => r.Item + " " + r.TotalCount));
         }
 
         [Fact]

@@ -100,10 +100,11 @@ namespace SOLSADEX.OpinionPoll
                         {
                             _pollVote = new PollVote();
 
-                            _pollVote.Title = oListItem["Title"].ToString();
-                            _pollVote.AnswerPicked = oListItem["AnswerPicked"].ToString();
+                            // An empty field reads as empty text, so every vote is listed.
+                            _pollVote.Title = Convert.ToString(oListItem["Title"]);
+                            _pollVote.AnswerPicked = Convert.ToString(oListItem["AnswerPicked"]);
                             // The vote's IPAddress property is filled from the VoterEmail column.
-                            _pollVote.IPAddress = oListItem["VoterEmail"].ToString();
+                            _pollVote.IPAddress = Convert.ToString(oListItem["VoterEmail"]);
                             _pollVote.ID = Convert.ToInt32(oListItem["ID"].ToString());
                             _pollVote.Created = DateTime.Parse(oListItem["Created"].ToString());
 

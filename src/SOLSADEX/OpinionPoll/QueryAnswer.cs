@@ -239,7 +239,7 @@ namespace SOLSADEX.OpinionPoll
                                 qobj.PollID=Convert.ToInt32(item["PollID"].ToString());
                                 qobj.ID= Convert.ToInt32(item["ID"].ToString());
                                 qobj.Answer= item["Title"].ToString().Trim();
-                                qobj.SortOrder=Convert.ToInt32(item["DisplayOrder"].ToString());
+                                qobj.SortOrder=Convert.ToInt32(item["DisplayOrder"]);
                                 //Retrieve createby user
                                 qobj.CreatedDate=DateTime.Parse(item["Created"].ToString());
                                 qobj.ModifiedDate = DateTime.Parse(item["Modified"].ToString());
@@ -311,6 +311,10 @@ namespace SOLSADEX.OpinionPoll
                             if (ourCustomTemplate != null)
                             {
                                 web.Lists.Add(pollResults, "Voting list for Poll ID "+pollID.ToString(), ourCustomTemplate);// to create list
+                            }
+                            else
+                            {
+                                throw new Exception("List template " + nameTemplate + " is not installed, so no vote list was created");
                             }
 
                             //Rollback permissions states

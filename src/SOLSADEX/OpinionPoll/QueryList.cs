@@ -231,9 +231,8 @@ namespace SOLSADEX.OpinionPoll
                         SPList oList = web.Lists[SPPollList];
                         SPListItem oListItem = oList.GetItemById(int.Parse(newID));
                        
-                        // Throws if PublishResult is empty, because ToString is called on null.
-                        // The error is then returned as a message.
-                        bool qResult = Convert.ToBoolean(oListItem["PublishResult"].ToString());
+                        // An empty PublishResult reads as false, so the result gets published.
+                        bool qResult = Convert.ToBoolean(oListItem["PublishResult"]);
 
                         oListItem["PublishResult"] = !qResult;
                         oListItem.Update();
@@ -462,7 +461,7 @@ namespace SOLSADEX.OpinionPoll
                             "<FieldRef Name=\"PublishResult\" />"
                             );
 
-                        query.Query = "<Query><Where><And><IsNotNull><FieldRef Name=\"Title\" /></IsNotNull><Eq><FieldRef Name=\"Active\" /><Value Type='Choice'>Yes</Value></Eq></And></Where></Query>";
+                        query.Query = "<Where><And><IsNotNull><FieldRef Name=\"Title\" /></IsNotNull><Eq><FieldRef Name=\"Active\" /><Value Type='Choice'>Yes</Value></Eq></And></Where>";
                         SPList oList = web.Lists[SPPollList];
                         SPListItemCollection oListItems = oList.GetItems(query);
                        
@@ -477,10 +476,10 @@ namespace SOLSADEX.OpinionPoll
                             _pollMst.IsActive = _item["Active"].ToString();
                             _pollMst.AnonymousVote = _item["AnonsCanVote"].ToString();
                             _pollMst.MultiChoice = _item["MultipleChoice"].ToString();
-                            // Convert.ToBoolean accepts only "True" or "False" text. Any other
-                            // value ends the loop through the catch below, and the polls read so
-                            // far are returned.
-                            _pollMst.PublishResult = Convert.ToBoolean(_item["PublishResult"].ToString());
+                            // Convert.ToBoolean reads an empty value as false and accepts only
+                            // "True" or "False" text. Any other value ends the loop through the
+                            // catch below, and the polls read so far are returned.
+                            _pollMst.PublishResult = Convert.ToBoolean(_item["PublishResult"]);
 
                             pollMsts.Add(_pollMst);
                         }
@@ -524,7 +523,7 @@ namespace SOLSADEX.OpinionPoll
                         "<FieldRef Name=\"PublishResult\" />"
                         );
 
-                        query.Query = "<Query><OrderBy><FieldRef Name=\"Created\"></FieldRef></OrderBy><Where><IsNotNull><FieldRef Name=\"Title\" /></IsNotNull></Where></Query>";
+                        query.Query = "<OrderBy><FieldRef Name=\"Created\"></FieldRef></OrderBy><Where><IsNotNull><FieldRef Name=\"Title\" /></IsNotNull></Where>";
                         SPList oList = web.Lists[SPPollList];
                         SPListItemCollection oListItems = oList.GetItems(query);
 
@@ -539,7 +538,7 @@ namespace SOLSADEX.OpinionPoll
                             _pollMst.IsActive = _item["Active"].ToString();
                             _pollMst.AnonymousVote = _item["AnonsCanVote"].ToString();
                             _pollMst.MultiChoice = _item["MultipleChoice"].ToString();
-                            _pollMst.PublishResult = Convert.ToBoolean(_item["PublishResult"].ToString());
+                            _pollMst.PublishResult = Convert.ToBoolean(_item["PublishResult"]);
 
                             char[] delimiterChars = {'#'};
                             // TrimStart removes only the leading '#' characters of the user field

@@ -163,8 +163,7 @@ namespace SOLSADEX.OpinionPoll
             #region Query Object
             // Sorted by expiry ascending, but the loop below keeps the last match, so when several
             // polls qualify the one that expires latest wins.
-            string strQuery = "<Query>" +
-                                    "<OrderBy>" +
+            string strQuery = "<OrderBy>" +
                                         "<FieldRef Name=\"ExpiresOn\"></FieldRef>" +
                                     "</OrderBy>" +
                                     "<Where>" +
@@ -180,8 +179,7 @@ namespace SOLSADEX.OpinionPoll
                                                 "</Value>" +
                                             "</Ge>" +
                                         "</And>" +
-                                    "</Where>" +
-                                "</Query>";
+                                    "</Where>";
             #endregion
 
             #region Field reference
@@ -302,11 +300,10 @@ namespace SOLSADEX.OpinionPoll
                         {
                             obj = new PollVote();
 
-                            // A vote row with any of these three fields empty throws on ToString,
-                            // and the rows gathered so far are returned.
-                            obj.Title= item["Title"].ToString();
-                            obj.AnswerPicked = item["AnswerPicked"].ToString();
-                            obj.IPAddress = item["VoterEmail"].ToString();                        
+                            // An empty field reads as empty text, so every vote row is counted.
+                            obj.Title= Convert.ToString(item["Title"]);
+                            obj.AnswerPicked = Convert.ToString(item["AnswerPicked"]);
+                            obj.IPAddress = Convert.ToString(item["VoterEmail"]);                        
                             resultList.Add(obj);
                         }                     
                     }
@@ -376,9 +373,8 @@ namespace SOLSADEX.OpinionPoll
                                 // Trimmed here and trimmed on save, so comparing against vote text
                                 // works only if votes carry the same trimmed text.
                                 item.Answer=collect["Title"].ToString().Trim();
-                                // A blank DisplayOrder makes Convert.ToInt32 of an empty string
-                                // throw, which ends the loop and returns the options read so far.
-                                item.SortOrder=Convert.ToInt32(collect["DisplayOrder"].ToString());
+                                // A blank DisplayOrder reads as 0.
+                                item.SortOrder=Convert.ToInt32(collect["DisplayOrder"]);
 
                                 answer.Add(item);
                             }
@@ -548,16 +544,14 @@ namespace SOLSADEX.OpinionPoll
             #region Query Object
             // The server sorts by expiry newest first; the result is sorted again below with
             // DateComparerExpire.
-            string strQuery = "<Query>" +
-                                 "<OrderBy>" +
+            string strQuery = "<OrderBy>" +
                                         "<FieldRef Name=\"ExpiresOn\" Ascending=\"False\"></FieldRef>" +
                                     "</OrderBy>" +
                                     "<Where>" +
                                         "<IsNotNull>" +
                                             "<FieldRef Name=\"Title\" />" +
                                         "</IsNotNull>" +
-                                    "</Where>" +
-                                "</Query>";
+                                    "</Where>";
              #endregion
 
             #region Field reference
@@ -603,8 +597,8 @@ namespace SOLSADEX.OpinionPoll
                         foreach (SPListItem item in collection)
                         {
                             // Lists closed polls only when their results are published. A null
-                            // PublishResult throws and ends the loop.
-                            if (string.Compare(item["Active"].ToString(),"No", true) == 0 && Convert.ToBoolean(item["PublishResult"].ToString()))
+                            // PublishResult reads as unpublished.
+                            if (string.Compare(item["Active"].ToString(),"No", true) == 0 && Convert.ToBoolean(item["PublishResult"]))
                             {
                                 obj = new PollMaster();
 
@@ -615,7 +609,7 @@ namespace SOLSADEX.OpinionPoll
                                 obj.IsActive = item["Active"].ToString();
                                 obj.AnonymousVote = item["AnonsCanVote"].ToString();
                                 obj.MultiChoice = item["MultipleChoice"].ToString();
-                                obj.PublishResult = Convert.ToBoolean(item["PublishResult"].ToString());
+                                obj.PublishResult = Convert.ToBoolean(item["PublishResult"]);
                                 
                                 //Retrieve createby user
                                 cbyUID = item["Author"].ToString().TrimStart(trimremove);
