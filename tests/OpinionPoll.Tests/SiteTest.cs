@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Web.UI;
+using System.Web.UI.WebControls;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,6 +15,17 @@ namespace SOLSADEX.OpinionPoll.Tests
     /// </summary>
     public abstract class SiteTest
     {
+        /// <summary>
+        /// Once a control starts Mono's ASP.NET, settings are read as a hosted site's, from web.config in the site's folder:
+        /// here the tests' folder, where App.config is also copied as web.config.
+        /// </summary>
+        static SiteTest()
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+        }
+
         protected SiteTest()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
@@ -42,6 +56,45 @@ namespace SOLSADEX.OpinionPoll.Tests
         protected static string AddOption(int pollID, string answer, int sortOrder)
         {
             return new QueryAnswer("Poll Answers").AddAnswer(new PollAnswer { PollID = pollID, Answer = answer, SortOrder = sortOrder });
+        }
+
+        /// <summary>
+        /// A user control with each control field holding a blank control of its type, named after the field, on a page
+        /// of its own; a grid gets six blank columns.
+        /// </summary>
+        protected static T Control<T>() where T : UserControl, new()
+        {
+            T control = new T();
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Control).IsAssignableFrom(f.FieldType)))
+            {
+                Control child = (Control)Activator.CreateInstance(field.FieldType);
+                child.ID = field.Name;
+                GridView grid = child as GridView;
+                for (int i = 0; grid != null && i < 6; i++)
+                    grid.Columns.Add(new TemplateField());
+                control.Controls.Add(child);
+                field.SetValue(control, child);
+            }
+            new Page { EnableEventValidation = false }.Controls.Add(control);
+            return control;
+        }
+
+        /// <summary>Runs one of the control's handlers, as its markup wires it.</summary>
+        protected static void Call(object control, string handler, object sender, EventArgs e)
+        {
+            control.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new[] { sender, e });
+        }
+
+        protected static TControl Field<TControl>(object control, string name)
+        {
+            return (TControl)control.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
+        }
+
+        protected static string Render(Control control)
+        {
+            StringWriter html = new StringWriter();
+            control.RenderControl(new HtmlTextWriter(html));
+            return html.ToString();
         }
 
         protected static bool Vote(int pollID, params string[] answers)

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.UI.WebControls;
+using SOLSADEX.OpinionPoll.OpinionPollVoting;
 using Xunit;
 
 namespace SOLSADEX.OpinionPoll.Tests
@@ -48,6 +51,33 @@ namespace SOLSADEX.OpinionPoll.Tests
             Assert.True(new PollVoteListAnswer("Poll Votes-" + id).AddPollAnswer(new List<PollVote> { new PollVote { AnswerPicked = "Apple", IPAddress = "" } }));
 
             Assert.Equal(new[] { "Apple 2", "Banana 2" }, voting.CalcResult(id).Select(r => r.Item + " " + r.TotalCount));
+        }
+
+        [Fact]
+        public void OptionTextIsShownAsTextAndItsVoteCounted()
+        {
+            int id = AddPoll("Best show?");
+            AddOption(id, "Tom & <Jerry>", 1);
+            OpinionPollVotingUserControl page = Control<OpinionPollVotingUserControl>();
+
+            Call(page, "Page_Load", page, EventArgs.Empty);
+            RadioButtonList choices = Field<RadioButtonList>(page, "rbAnswer");
+            Assert.Contains("Tom &amp; &lt;Jerry&gt;", Render(choices));
+            choices.SelectedIndex = 0;
+            Call(page, "lnkVote_Click", page, EventArgs.Empty);
+
+            Assert.Contains("Tom &amp; &lt;Jerry&gt;<br />1 vote", Render(Field<PlaceHolder>(page, "phStat")));
+        }
+
+        [Fact]
+        public void ActivePollWithAnEmptyFieldStillShowsItsQuestion()
+        {
+            new QueryList("Polls").AddPoll(Poll("Best show?", multiChoice: null));
+            OpinionPollVotingUserControl page = Control<OpinionPollVotingUserControl>();
+
+            Call(page, "Page_Load", page, EventArgs.Empty);
+
+            Assert.Equal("Best show?", Field<Label>(page, "lblQuestion").Text);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
@@ -144,7 +145,7 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
                 cell1.Width = Unit.Pixel(50);
 
                 TableCell cell2 = new TableCell();
-                cell2.Text = resultVote.Item + "<br />" + resultVote.TotalCount.ToString() + " vote";
+                cell2.Text = HttpUtility.HtmlEncode(resultVote.Item) + "<br />" + resultVote.TotalCount.ToString() + " vote";
 
                 //add cell to row
                 row.Cells.Add(cell);
@@ -222,7 +223,7 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
                         if (item.Selected)
                         {
                             PollVote _pollVote = new PollVote();
-                            _pollVote.AnswerPicked = item.Text;
+                            _pollVote.AnswerPicked = item.Value;
                             _pollVote.IPAddress = GetIpAddress();
                             _listPollVote.Add(_pollVote);
                         }
@@ -238,7 +239,7 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
                     {
 
                         PollVote _pollVote = new PollVote();
-                        _pollVote.AnswerPicked = rbResponse.SelectedItem.Text;
+                        _pollVote.AnswerPicked = rbResponse.SelectedItem.Value;
                         _pollVote.IPAddress = GetIpAddress();
                         _listPollVote.Add(_pollVote);
                         rfvAnswerRb.Enabled = false;
@@ -322,7 +323,7 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
             if (!string.IsNullOrEmpty(_pollList.PollTitle))
             {
 
-                var blah = _pollList.PollAnswerList.OrderBy(poll => poll.SortOrder);
+                var blah = _pollList.PollAnswerList?.OrderBy(poll => poll.SortOrder);
 
                 lblQuestion.Text = _pollList.PollTitle;
 
@@ -335,7 +336,7 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
 
                         foreach (PollAnswer _answer in blah)
                         {
-                            ListItem item = new ListItem(_answer.Answer);
+                            ListItem item = new ListItem(HttpUtility.HtmlEncode(_answer.Answer), _answer.Answer);
                             cbAnswer.Items.Add(item);
 
                         }
@@ -349,7 +350,7 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
 
                         foreach (PollAnswer _answer in blah)
                         {
-                            ListItem item = new ListItem(_answer.Answer);
+                            ListItem item = new ListItem(HttpUtility.HtmlEncode(_answer.Answer), _answer.Answer);
                             rbAnswer.Items.Add(item);
                         }
                         rfvAnswerRb.Enabled = true;

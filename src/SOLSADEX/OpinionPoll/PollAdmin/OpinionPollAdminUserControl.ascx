@@ -70,7 +70,7 @@
                 </ItemTemplate>
             </asp:TemplateField>
             <asp:TemplateField>
-                <ItemTemplate><%# Eval("Answer") %></ItemTemplate>
+                <ItemTemplate><%# HttpUtility.HtmlEncode(Eval("Answer")) %></ItemTemplate>
                 <EditItemTemplate>
                     <asp:TextBox ID="txtAnswerTitle" runat="server" Text='<%# Eval("Answer") %>' />
                     <asp:RequiredFieldValidator ID="rfvAnswerTitle" runat="server" ControlToValidate="txtAnswerTitle" ValidationGroup="AddUpdate" Text="Option is required" Display="Dynamic" />
