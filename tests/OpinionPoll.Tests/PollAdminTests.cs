@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Web.UI.WebControls;
 using System.Xml.Linq;
+using Microsoft.SharePoint.WebControls;
+using SOLSADEX.OpinionPoll.PollAdmin;
 using Xunit;
 
 namespace SOLSADEX.OpinionPoll.Tests
@@ -74,6 +77,26 @@ namespace SOLSADEX.OpinionPoll.Tests
         }
 
         [Fact]
+        public void EditedPollSavedAgainAfterAFailedSaveIsUpdated()
+        {
+            int id = AddPoll("Best fruit?");
+            OpinionPollAdminUserControl admin = Control<OpinionPollAdminUserControl>();
+            Menu menu = Field<Menu>(admin, "mnuAddEdit");
+            menu.Items.Add(new MenuItem("Save", "save"));
+            menu.Items[0].Selected = true;
+            DateTimeControl expire = Field<DateTimeControl>(admin, "dtExpire");
+
+            Call(admin, "EditPoll", new ImageButton { CommandArgument = id.ToString() }, EventArgs.Empty);
+            expire.ClearSelection();
+            Call(admin, "mnuAddEdit_MenuItemClick", menu, EventArgs.Empty);
+            expire.SelectedDate = DateTime.Today.AddDays(3);
+            Call(admin, "mnuAddEdit_MenuItemClick", menu, EventArgs.Empty);
+
+            PollMaster poll = Assert.Single(polls.ViewAllPoll());
+            Assert.Equal(DateTime.Today.AddDays(3), poll.ExpireOn);
+        }
+
+        [Fact]
         public void PublishToggleShowsAndHidesTheResult()
         {
             int id = AddPoll("Best fruit?");
@@ -102,6 +125,23 @@ namespace SOLSADEX.OpinionPoll.Tests
 
             Assert.Equal("Option deleted successfully", options.DeleteAnswer(apple.ID));
             Assert.Empty(options.ViewPollAnswerByID(id));
+        }
+
+        [Fact]
+        public void OptionsEditedByTwoAdministratorsStayWithTheirPolls()
+        {
+            int one = AddPoll("One");
+            int two = AddPoll("Two");
+            AddOption(one, "One-A", 1);
+            AddOption(two, "Two-A", 1);
+            OpinionPollAdminUserControl first = Control<OpinionPollAdminUserControl>();
+            OpinionPollAdminUserControl second = Control<OpinionPollAdminUserControl>();
+
+            Call(first, "ManageAnswer", new ImageButton { CommandArgument = one.ToString() }, EventArgs.Empty);
+            Call(second, "ManageAnswer", new ImageButton { CommandArgument = two.ToString() }, EventArgs.Empty);
+            Call(first, "EditAnswer", null, new GridViewEditEventArgs(0));
+
+            Assert.Equal("One-A", ((List<PollAnswer>)Field<GridView>(first, "grdAnswer").DataSource).Single().Answer);
         }
 
         [Fact]

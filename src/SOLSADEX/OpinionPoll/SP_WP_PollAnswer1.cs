@@ -645,6 +645,7 @@ namespace SOLSADEX.OpinionPoll
         #endregion
     }
 
+    [Serializable]
     public class PollAnswer
     {
         public int PollID { set; get; }

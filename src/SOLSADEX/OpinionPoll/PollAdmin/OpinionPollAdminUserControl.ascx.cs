@@ -17,11 +17,15 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
     public class OpinionPollAdminUserControl : UserControl
     {
         /// <summary>
-        /// Static, so this one list is shared by every instance of the control in the application
-        /// domain, not kept per user or per request. PopulatePollAnswer sets it after each load,
-        /// and EditAnswer and CancelEdit rebind the grid from it without querying the list again.
+        /// Kept in the page's view state, so each administrator's page holds the options of its own
+        /// poll. PopulatePollAnswer sets it after each load, and EditAnswer and CancelEdit rebind
+        /// the grid from it without querying the list again.
         /// </summary>
-        private static List<PollAnswer> answerView = null;
+        private List<PollAnswer> answerView
+        {
+            get { return ViewState["answerView"] as List<PollAnswer>; }
+            set { ViewState["answerView"] = value; }
+        }
 
         protected System.Web.UI.WebControls.Label lblViewHeader;
         protected System.Web.UI.WebControls.Label lblMessage;
@@ -385,11 +389,13 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
 
                     fields.Visible = false;
                     cmdAddPoll.Visible = true;
+                    idPoll.Value = "0";
                 }
                 else
                 {
                     // MinDate is set again so the date picker keeps its lower bound when the form
-                    // is shown again after failed validation.
+                    // is shown again after failed validation. idPoll keeps its value, so the next
+                    // save still updates the poll being edited.
                     dtExpire.MinDate = DateTime.Today;
                 }
             }
@@ -402,10 +408,8 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
 
                 fields.Visible = false;
                 cmdAddPoll.Visible = true;
+                idPoll.Value = "0";
             }
-            // This runs after both save and cancel, and after a failed save too. The next save
-            // therefore adds a new poll unless EditPoll sets the ID again.
-            idPoll.Value = "0";
             dtExpire.IsRequiredField = false;
             fields.Attributes.Remove("class");
         }
@@ -549,18 +553,16 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
 
         protected void lnkAddAnswer_Click(object sender, EventArgs e)
         {
-            // The footer holds the input boxes for a new option. The placeholders are set on the
-            // footer controls before the grid is bound again.
+            // The footer holds the input boxes for a new option. The grid is bound again first, so
+            // the placeholders are set on the footer controls that it renders.
             grdAnswer.ShowFooter = true;
+            PopulatePollAnswer(Convert.ToInt32(idPollAnswer.Value));
 
             System.Web.UI.WebControls.TextBox txtAnswerTitle = (System.Web.UI.WebControls.TextBox)grdAnswer.FooterRow.FindControl("txtAnswerTitle");
             System.Web.UI.WebControls.TextBox txtSortOrder = (System.Web.UI.WebControls.TextBox)grdAnswer.FooterRow.FindControl("txtSortOrder");
 
             txtAnswerTitle.Attributes.Add("placeholder", "Enter option here");
             txtSortOrder.Attributes.Add("placeholder", "e.g. 1");
-
-            PopulatePollAnswer(Convert.ToInt32(idPollAnswer.Value));
-
         }
 
         protected void lnkCloseAnswer_Click(object sender, EventArgs e)
