@@ -175,7 +175,7 @@ namespace SOLSADEX.OpinionPoll.Tests
             int id = AddPoll("Best fruit?");
             AddOption(id, "Apple", 1);
             Vote(id, "Apple", "Banana");
-            new PollVoteListAnswer("Poll Votes-" + id).AddPollAnswer(new List<PollVote> { new PollVote { AnswerPicked = "Apple", IPAddress = "" } });
+            VoteFrom("", id, "Apple");
             PollVoteList votes = new PollVoteList();
 
             List<PollVote> listed = votes.GetResult(id);

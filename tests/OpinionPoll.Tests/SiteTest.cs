@@ -99,8 +99,13 @@ namespace SOLSADEX.OpinionPoll.Tests
 
         protected static bool Vote(int pollID, params string[] answers)
         {
+            return VoteFrom("127.0.0.1", pollID, answers);
+        }
+
+        protected static bool VoteFrom(string address, int pollID, params string[] answers)
+        {
             return new PollVoteListAnswer("Poll Votes-" + pollID).AddPollAnswer(
-                answers.Select(a => new PollVote { AnswerPicked = a, IPAddress = "127.0.0.1" }).ToList());
+                answers.Select(a => new PollVote { AnswerPicked = a, IPAddress = address }).ToList());
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI.WebControls;
 using SOLSADEX.OpinionPoll.OpinionPollVoting;
@@ -48,7 +47,7 @@ namespace SOLSADEX.OpinionPoll.Tests
 
             Assert.True(Vote(id, "Banana", "Banana", "Apple"));
             // A voter whose address can't be read is counted too.
-            Assert.True(new PollVoteListAnswer("Poll Votes-" + id).AddPollAnswer(new List<PollVote> { new PollVote { AnswerPicked = "Apple", IPAddress = "" } }));
+            Assert.True(VoteFrom("", id, "Apple"));
 
             Assert.Equal(new[] { "Apple 2", "Banana 2" }, voting.CalcResult(id).Select(r => r.Item + " " + r.TotalCount));
         }
