@@ -290,10 +290,10 @@ namespace SOLSADEX.OpinionPoll
                         string voteListName = "Poll Votes-"+poll.ToString();
 
                         //Open exiting list from web
-                        SPList angetCustomList = web.Lists[voteListName];
+                        SPList voteList = web.Lists[voteListName];
 
                         //Query results
-                        SPListItemCollection searchResults = angetCustomList.GetItems(query);
+                        SPListItemCollection searchResults = voteList.GetItems(query);
 
                         PollVote obj;
                         foreach (SPListItem item in searchResults)
@@ -361,22 +361,22 @@ namespace SOLSADEX.OpinionPoll
                         SPList temp = web.Lists[SPPollListAnswer];
                         SPListItemCollection collection = temp.GetItems(query);
 
-                        PollAnswer item;
-                        foreach (SPListItem collect in collection)
+                        PollAnswer pollAnswer;
+                        foreach (SPListItem listItem in collection)
                         {  
                             // Repeats the server filter so that only rows for this poll are kept.
-                            if (poll.Equals(Convert.ToInt32(collect["PollID"])))
+                            if (poll.Equals(Convert.ToInt32(listItem["PollID"])))
                             {
-                                item = new PollAnswer();
-                                item.PollID=Convert.ToInt32(collect["PollID"].ToString());
-                                item.ID=Convert.ToInt32(collect["ID"].ToString());
+                                pollAnswer = new PollAnswer();
+                                pollAnswer.PollID=Convert.ToInt32(listItem["PollID"].ToString());
+                                pollAnswer.ID=Convert.ToInt32(listItem["ID"].ToString());
                                 // Trimmed here and trimmed on save, so comparing against vote text
                                 // works only if votes carry the same trimmed text.
-                                item.Answer=collect["Title"].ToString().Trim();
+                                pollAnswer.Answer=listItem["Title"].ToString().Trim();
                                 // A blank DisplayOrder reads as 0.
-                                item.SortOrder=Convert.ToInt32(collect["DisplayOrder"]);
+                                pollAnswer.SortOrder=Convert.ToInt32(listItem["DisplayOrder"]);
 
-                                answer.Add(item);
+                                answer.Add(pollAnswer);
                             }
                         }                       
                     }

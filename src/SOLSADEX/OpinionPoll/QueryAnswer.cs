@@ -281,7 +281,7 @@ namespace SOLSADEX.OpinionPoll
                     web.AllowUnsafeUpdates = true;
 
                     // GetResult and AddPollAnswer expect this exact "Poll Votes-N" name.
-                    string pollResults = "Poll Votes-" + pollID.ToString();
+                    string voteListName = "Poll Votes-" + pollID.ToString();
                     string nameTemplate = "Poll_Vote_Template.stp";
 
                     // Server Side Code - Get collection of available list templates. 
@@ -298,8 +298,8 @@ namespace SOLSADEX.OpinionPoll
                         }
 
                     //check if existing
-                    SPList existLocation=web.Lists.TryGetList(pollResults);
-                        if (existLocation != null)
+                    SPList existingList=web.Lists.TryGetList(voteListName);
+                        if (existingList != null)
                         {
                             // Returns early when the list already exists, without restoring
                             // AllowUnsafeUpdates; the web is disposed right after.
@@ -310,7 +310,7 @@ namespace SOLSADEX.OpinionPoll
                             // Server Side Code - Create list on running the following code.
                             if (ourCustomTemplate != null)
                             {
-                                web.Lists.Add(pollResults, "Voting list for Poll ID "+pollID.ToString(), ourCustomTemplate);// to create list
+                                web.Lists.Add(voteListName, "Voting list for Poll ID "+pollID.ToString(), ourCustomTemplate);// to create list
                             }
                             else
                             {

@@ -232,15 +232,15 @@ namespace SOLSADEX.OpinionPoll
                         SPListItem oListItem = oList.GetItemById(int.Parse(newID));
                        
                         // An empty PublishResult reads as false, so the result gets published.
-                        bool qResult = Convert.ToBoolean(oListItem["PublishResult"]);
+                        bool published = Convert.ToBoolean(oListItem["PublishResult"]);
 
-                        oListItem["PublishResult"] = !qResult;
+                        oListItem["PublishResult"] = !published;
                         oListItem.Update();
 
                         web.AllowUnsafeUpdates = enableUnsafe;
                         string response = String.Empty;
                        
-                        if (!qResult)
+                        if (!published)
                         {
                             response = "Poll result published successfully";
                         }

@@ -313,28 +313,28 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
 
         private bool LoadQuestionResponse()
         {
-            PollMasterAnswer _pollList = new PollMasterAnswer();
+            PollMasterAnswer _activePoll = new PollMasterAnswer();
 
             PollVoteListAnswer pollAnswerVoteList = new PollVoteListAnswer("Polls",
                 "Poll Answers");
-            _pollList = pollAnswerVoteList.GetActivePoll();
+            _activePoll = pollAnswerVoteList.GetActivePoll();
 
             //polllist name
-            if (!string.IsNullOrEmpty(_pollList.PollTitle))
+            if (!string.IsNullOrEmpty(_activePoll.PollTitle))
             {
 
-                var blah = _pollList.PollAnswerList?.OrderBy(poll => poll.SortOrder);
+                var sortedAnswers = _activePoll.PollAnswerList?.OrderBy(poll => poll.SortOrder);
 
-                lblQuestion.Text = _pollList.PollTitle;
+                lblQuestion.Text = _activePoll.PollTitle;
 
                 //for response
-                if (_pollList.PollAnswerList != null)
+                if (_activePoll.PollAnswerList != null)
                 {
-                    if (_pollList.MultiChoice.Equals("Yes"))
+                    if (_activePoll.MultiChoice.Equals("Yes"))
                     {
                         cbAnswer.Items.Clear();
 
-                        foreach (PollAnswer _answer in blah)
+                        foreach (PollAnswer _answer in sortedAnswers)
                         {
                             ListItem item = new ListItem(HttpUtility.HtmlEncode(_answer.Answer), _answer.Answer);
                             cbAnswer.Items.Add(item);
@@ -348,7 +348,7 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
                     {
                         rbAnswer.Items.Clear();
 
-                        foreach (PollAnswer _answer in blah)
+                        foreach (PollAnswer _answer in sortedAnswers)
                         {
                             ListItem item = new ListItem(HttpUtility.HtmlEncode(_answer.Answer), _answer.Answer);
                             rbAnswer.Items.Add(item);
@@ -358,8 +358,8 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
                         rbAnswer.Visible = true;
                     }
 
-                    this.ViewState["multichoice"] = _pollList.MultiChoice;
-                    this.ViewState["pollID"] = _pollList.PollID.ToString();
+                    this.ViewState["multichoice"] = _activePoll.MultiChoice;
+                    this.ViewState["pollID"] = _activePoll.PollID.ToString();
                     lnkVote.Visible = true;
                     lnkShowResult.Visible = true;
                     lblQuestion.Visible = true;

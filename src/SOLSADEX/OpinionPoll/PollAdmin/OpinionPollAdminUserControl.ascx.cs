@@ -215,11 +215,11 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
                     lnkRemove.Attributes.Add("title", "Delete Poll");
                 }
 
-                System.Web.UI.WebControls.Label lnkPublish = (e.Row.FindControl("publish") as System.Web.UI.WebControls.Label);
+                System.Web.UI.WebControls.Label lblPublish = (e.Row.FindControl("publish") as System.Web.UI.WebControls.Label);
                 // The hidden label must hold text that Convert.ToBoolean accepts, "True" or
                 // "False" in any case; anything else throws. Only one of the publish and unpublish
                 // buttons is made visible for each row, chosen by this flag.
-                bool value = Convert.ToBoolean(lnkPublish.Text);
+                bool value = Convert.ToBoolean(lblPublish.Text);
                 if (value == false)
                 {
                     ImageButton linkPublishResult = e.Row.FindControl("lnkPublishResult") as ImageButton;
