@@ -237,10 +237,9 @@ namespace SOLSADEX.OpinionPoll
                             }
                         }
 
-                        // If no poll matched, id is 0 and the answer lookup asks for options with
-                        // PollID 0.
-                        int id = results.PollID;
-                        results.PollAnswerList = GetAnswer(id);
+                        // If no poll matched, PollID is 0 and the answer lookup asks for options
+                        // with PollID 0.
+                        results.PollAnswerList = GetAnswer(results.PollID);
                     }
                 }
             }

@@ -224,12 +224,8 @@ namespace SOLSADEX.OpinionPoll
                         bool enableUnsafe = web.AllowUnsafeUpdates;
                         web.AllowUnsafeUpdates = true;
                         
-                        SPQuery oQuery = new SPQuery();
-                        string newID = pollID.ToString();
-                       
-
                         SPList oList = web.Lists[SPPollList];
-                        SPListItem oListItem = oList.GetItemById(int.Parse(newID));
+                        SPListItem oListItem = oList.GetItemById(pollID);
                        
                         // An empty PublishResult reads as false, so the result gets published.
                         bool published = Convert.ToBoolean(oListItem["PublishResult"]);
@@ -328,9 +324,7 @@ namespace SOLSADEX.OpinionPoll
 
                         //prepare to delete answer
                         QueryAnswer qList = new QueryAnswer("Poll Answers");
-                        List<PollAnswer> pollAnswer = new List<PollAnswer>();
-
-                        pollAnswer = qList.ViewPollAnswerByID(Convert.ToInt32(newID));
+                        List<PollAnswer> pollAnswer = qList.ViewPollAnswerByID(Convert.ToInt32(newID));
 
                         if (pollAnswer != null)
                         {

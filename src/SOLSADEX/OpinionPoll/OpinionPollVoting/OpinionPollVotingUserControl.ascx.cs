@@ -38,10 +38,9 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
 
             grdPreviousPoll.PageIndex = e.NewPageIndex;
 
-            List<PollMaster> _pollList = new List<PollMaster>();
             PollVoteListAnswer pollAnswerVoteList = new PollVoteListAnswer("Polls",
                 "Poll Answers");
-            _pollList = pollAnswerVoteList.ViewAllPoll();
+            List<PollMaster> _pollList = pollAnswerVoteList.ViewAllPoll();
 
             grdPreviousPoll.DataSource = _pollList;
             grdPreviousPoll.DataBind();
@@ -217,8 +216,7 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
 
                 if (this.ViewState["multichoice"].ToString() == "Yes")
                 {
-                    CheckBoxList cbResponse = cbAnswer;
-                    foreach (ListItem item in cbResponse.Items)
+                    foreach (ListItem item in cbAnswer.Items)
                     {
                         if (item.Selected)
                         {
@@ -233,13 +231,11 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
                 }
                 else
                 {
-                    RadioButtonList rbResponse = rbAnswer;
-
-                    if (rbResponse != null && rbResponse.SelectedItem != null)
+                    if (rbAnswer != null && rbAnswer.SelectedItem != null)
                     {
 
                         PollVote _pollVote = new PollVote();
-                        _pollVote.AnswerPicked = rbResponse.SelectedItem.Value;
+                        _pollVote.AnswerPicked = rbAnswer.SelectedItem.Value;
                         _pollVote.IPAddress = GetIpAddress();
                         _listPollVote.Add(_pollVote);
                         rfvAnswerRb.Enabled = false;
@@ -313,11 +309,9 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
 
         private bool LoadQuestionResponse()
         {
-            PollMasterAnswer _activePoll = new PollMasterAnswer();
-
             PollVoteListAnswer pollAnswerVoteList = new PollVoteListAnswer("Polls",
                 "Poll Answers");
-            _activePoll = pollAnswerVoteList.GetActivePoll();
+            PollMasterAnswer _activePoll = pollAnswerVoteList.GetActivePoll();
 
             //polllist name
             if (!string.IsNullOrEmpty(_activePoll.PollTitle))
@@ -374,10 +368,9 @@ namespace SOLSADEX.OpinionPoll.OpinionPollVoting
 
         protected void lnkSeePreviousPoll_Click(object sender, EventArgs e)
         {
-            List<PollMaster> _pollList = new List<PollMaster>();
             PollVoteListAnswer pollAnswerVoteList = new PollVoteListAnswer("Polls",
                 "Poll Answers");
-            _pollList = pollAnswerVoteList.ViewAllPoll();
+            List<PollMaster> _pollList = pollAnswerVoteList.ViewAllPoll();
             grdPreviousPoll.Columns[0].HeaderText = "No";
             grdPreviousPoll.Columns[1].HeaderText = "Opinion Poll";
             grdPreviousPoll.Columns[2].HeaderText = "Expires On";

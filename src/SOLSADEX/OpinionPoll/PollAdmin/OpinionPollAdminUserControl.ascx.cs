@@ -161,8 +161,7 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
         {
 
             QueryList ql = new QueryList("Polls");
-            List<PollMaster> pollResult = new List<PollMaster>();
-            pollResult = ql.ViewAllPoll();
+            List<PollMaster> pollResult = ql.ViewAllPoll();
 
             foreach (PollMaster m in pollResult)
             {
@@ -430,9 +429,8 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
         {
             grdAnswer.EditIndex = e.NewEditIndex;
 
-            // Both branches of the conditional give answerView, so the grid binds whatever the
-            // last PopulatePollAnswer call cached.
-            grdAnswer.DataSource = answerView == null ? null : answerView;
+            // The grid binds whatever the last PopulatePollAnswer call cached.
+            grdAnswer.DataSource = answerView;
             grdAnswer.DataBind();
             
         }
@@ -441,7 +439,7 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
         {
             grdAnswer.EditIndex = -1;
 
-            grdAnswer.DataSource = answerView == null ? null : answerView;
+            grdAnswer.DataSource = answerView;
             grdAnswer.DataBind();
         }
 
@@ -469,8 +467,8 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
                 int orderToUpdate = Convert.ToInt32(txtSortOrder.Text.Trim());
 
                 PollAnswer ans = new PollAnswer();
-                ans.PollID = Convert.ToInt32(PollIDToUpdate);
-                ans.ID = Convert.ToInt32(AnswerIDToUpdate);
+                ans.PollID = PollIDToUpdate;
+                ans.ID = AnswerIDToUpdate;
                 ans.Answer = titleToUpdate;
                 ans.SortOrder = orderToUpdate;
 
@@ -488,7 +486,7 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
                     QueryAnswer ql = new QueryAnswer("Poll Answers");
                     output = ql.UpdateAnswer(ans);
                 }
-                lblMessageAnswer.Text = "<img src='/_layouts/images/OpinionPoll/status-icon.png' width='17' height='17' style='vertical-align: text-bottom; border-width: 0;' />&nbsp;" + output; ;
+                lblMessageAnswer.Text = "<img src='/_layouts/images/OpinionPoll/status-icon.png' width='17' height='17' style='vertical-align: text-bottom; border-width: 0;' />&nbsp;" + output;
 
 
                 // Leaving edit mode before the reload makes the grid render every row read-only
@@ -504,7 +502,7 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
 
             QueryAnswer ql = new QueryAnswer("Poll Answers");
             string output = ql.DeleteAnswer(int.Parse(lnkDelete.CommandArgument));
-            lblMessageAnswer.Text = "<img src='/_layouts/images/OpinionPoll/status-icon.png' width='17' height='17' style='vertical-align: text-bottom; border-width: 0;' />&nbsp;" + output; ;
+            lblMessageAnswer.Text = "<img src='/_layouts/images/OpinionPoll/status-icon.png' width='17' height='17' style='vertical-align: text-bottom; border-width: 0;' />&nbsp;" + output;
 
             PopulatePollAnswer(Convert.ToInt32(idPollAnswer.Value));
         }
@@ -525,7 +523,7 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
                 int order = Convert.ToInt32(txtSortOrder.Text.Trim());
 
                 PollAnswer ans = new PollAnswer();
-                ans.PollID = Convert.ToInt32(PollID);
+                ans.PollID = PollID;
                 ans.Answer = title;
                 ans.SortOrder = order;
 
@@ -543,7 +541,7 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
                     QueryAnswer ql = new QueryAnswer("Poll Answers");
                     output = ql.UpdateAnswer(ans);
                 }
-                lblMessageAnswer.Text = "<img src='/_layouts/images/OpinionPoll/status-icon.png' width='17' height='17' style='vertical-align: text-bottom; border-width: 0;' />&nbsp;" + output; ;
+                lblMessageAnswer.Text = "<img src='/_layouts/images/OpinionPoll/status-icon.png' width='17' height='17' style='vertical-align: text-bottom; border-width: 0;' />&nbsp;" + output;
 
                 grdAnswer.EditIndex = -1;
 
@@ -581,8 +579,7 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
         private void PopulatePollAnswer(int pollIDSearch)
         {
             QueryAnswer ql = new QueryAnswer("Poll Answers");
-            List<PollAnswer> answerResult = new List<PollAnswer>();
-            answerResult = ql.ViewPollAnswerByID(pollIDSearch);
+            List<PollAnswer> answerResult = ql.ViewPollAnswerByID(pollIDSearch);
 
             grdAnswer.Columns[1].HeaderText = "Option";
             grdAnswer.Columns[2].HeaderText = "Display Order";
@@ -658,9 +655,8 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
         /// </summary>
         private void GetAllVote(int pollID)
         {
-            List<PollVote> voteResult = new List<PollVote>();
             PollVoteList ql = new PollVoteList();
-            voteResult = ql.GetResult(pollID);
+            List<PollVote> voteResult = ql.GetResult(pollID);
 
             grdVote.Columns[1].HeaderText = "Voted On";
             grdVote.Columns[2].HeaderText = "IP Address";
@@ -686,7 +682,7 @@ namespace SOLSADEX.OpinionPoll.PollAdmin
             // The vote ID comes from the clicked button and the poll ID from the hidden field.
             // Both are passed together.
             string output = ql.DeleteVote(int.Parse(lnkDelete.CommandArgument), ID);
-            lblMessageVote.Text = "<img src='/_layouts/images/OpinionPoll/status-icon.png' width='17' height='17' style='vertical-align: text-bottom; border-width: 0;' />&nbsp;" + output; ;
+            lblMessageVote.Text = "<img src='/_layouts/images/OpinionPoll/status-icon.png' width='17' height='17' style='vertical-align: text-bottom; border-width: 0;' />&nbsp;" + output;
 
             GetAllVote(ID);
         }
